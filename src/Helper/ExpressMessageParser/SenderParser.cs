@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using WSHelper.Entities;
+using WSHelper.Parser;
 using System.Text.RegularExpressions;
 
 namespace WSHelper.Helper.ExpressMessageParser
@@ -13,7 +14,7 @@ namespace WSHelper.Helper.ExpressMessageParser
             Content = parser.Content;
         }
 
-        public SenderParser(Evmenia.SilverfoxJXC.Windows.Entities.ExpressMessage form, string content)
+        public SenderParser(Evmenia.DranoNo.Windows.Entities.ExpressMessage form, string content)
         {
             Form = form;
             Content = content;
