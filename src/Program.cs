@@ -19,7 +19,7 @@ namespace WSHelper
         /// 无参数：从标准输入读取订单信息，输出快递单；参数 /setting：打开设置窗口
         /// </summary>
         [STAThread]
-        static void Main(string[] args)
+        internal static void Main(string[] args)
         {
             if (args.Length > 0 && args[0] == "/setting")
             {
