@@ -563,8 +563,8 @@ namespace WSHelper
             // what gets saved.
             lstLeft.DisplayMember = "Value";
             lstLeft.ValueMember = "Key";
-            // The right list follows the order stored in ShowColumns. Keys with no exact,
-            // case-sensitive match in SourceColumns are dropped.
+            // The right list follows the order stored in ShowColumns, and its columns leave the left
+            // list. Keys with no exact, case-sensitive match in SourceColumns are dropped.
             string[] ss = UserSetting.ShowColumns.Split(',');
             foreach (string s in ss)
             {
@@ -572,6 +572,7 @@ namespace WSHelper
                 {
                     if(item.Key.Equals(s))
                     {
+                        lstLeft.Items.Remove(item);
                         lstRight.Items.Add(item);
                         // Stops at the first matching key, so each stored entry adds at most one
                         // item.

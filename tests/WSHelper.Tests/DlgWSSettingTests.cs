@@ -67,14 +67,14 @@ namespace WSHelper.Tests
                 Assert.Equal("苹果,香蕉", Find<TextBox>(dlg, "txtKeywords").Text);
                 Assert.Equal("王五", Find<TextBox>(dlg, "txtSender").Text);
                 Assert.Equal(new[] { "WareName", "ReceiverName" }, Keys(right));
-                Assert.Equal(17, left.Items.Count);
-                Assert.Equal("收件人", left.GetItemText(left.Items[0]));
+                Assert.Equal(15, left.Items.Count);
+                Assert.Equal("收件人手机", left.GetItemText(left.Items[0]));
 
                 Find<TabControl>(dlg, "tabControl1").SelectedIndex = 1;
-                left.SetSelected(16, true);
+                left.SetSelected(14, true);
                 Find<Button>(dlg, "btnToRight").PerformClick();
                 Assert.Equal(new[] { "WareName", "ReceiverName", "Remark" }, Keys(right));
-                Assert.Equal(16, left.Items.Count);
+                Assert.Equal(14, left.Items.Count);
 
                 right.SetSelected(0, true);
                 Find<Button>(dlg, "btnToLeft").PerformClick();
@@ -84,7 +84,7 @@ namespace WSHelper.Tests
                 Assert.Empty(right.Items);
                 Find<Button>(dlg, "btnAllToRight").PerformClick();
                 Assert.Empty(left.Items);
-                Assert.Equal(19, right.Items.Count);
+                Assert.Equal(17, right.Items.Count);
 
                 Find<Button>(dlg, "btnCancel").PerformClick();
             });
