@@ -615,10 +615,11 @@ namespace WSHelper
                 }
                 sb.Append(item.Key);
             }
-            // The sender and keyword fields are already assigned above. Returning here skips Save
-            // and keeps the dialog open.
+            // The sender and keyword fields are already assigned above, so they are read back from
+            // the saved file. Returning here skips Save and keeps the dialog open.
             if (sb.Length <= 0)
             {
+                UserSetting.Load();
                 MessageBox.Show("输出列不能为空");
                 tabControl1.SelectedTab = tabOutput;
                 return;
