@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Evmenia.DranoNo.Windows.Entities;
+using WSHelper.Entities;
 using WSHelper.Helper;
 using Xunit;
 
@@ -66,6 +68,21 @@ namespace WSHelper.Tests
         public void RemarksAreJoined()
         {
             Assert.Equal("不要发顺丰；周末送", Program.Parse("李四 13900001111 备注：不要发顺丰 留言：周末送").Remark);
+        }
+
+        [Fact]
+        public void OtherVersionSenderParserJoinsMultipleValues()
+        {
+            ExpressMessage form = new ExpressMessage();
+            Helper.ExpressMessageParser.SenderParser parser = new Helper.ExpressMessageParser.SenderParser(form, "备注：不要发顺丰 留言：周末送");
+            parser.ParserMatchs = new List<ParserMatch>
+            {
+                new ParserMatch { Regex = "备注：(\\S+)", Groups = { new ParserMatchGroup { GroupIndex = 1, FieldName = "Remark", Multiple = true } } },
+                new ParserMatch { Regex = "留言：(\\S+)", Groups = { new ParserMatchGroup { GroupIndex = 1, FieldName = "Remark", Multiple = true } } }
+            };
+            parser.Do();
+
+            Assert.Equal("不要发顺丰；周末送", form.Remark);
         }
 
         [Fact]

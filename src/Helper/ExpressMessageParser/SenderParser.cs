@@ -39,8 +39,8 @@ namespace WSHelper.Helper.ExpressMessageParser
                             // skipped.
                             var text = m.Groups[pItem.GroupIndex].Value.Trim();
                             // Filled fields are never overwritten, so earlier patterns, or values
-                            // set before Do, take precedence.
-                            if (!string.IsNullOrEmpty(text) && string.IsNullOrEmpty((string)Form[pItem.FieldName]))
+                            // set before Do, take precedence; a Multiple field appends instead.
+                            if (!string.IsNullOrEmpty(text) && (string.IsNullOrEmpty((string)Form[pItem.FieldName]) || pItem.Multiple))
                             {
                                 if (pItem.Multiple)
                                 {
