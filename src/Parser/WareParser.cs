@@ -42,9 +42,9 @@ namespace WSHelper.Parser
                 // loop, so each keyword still gets its own pass.
                 foreach (Entities.ParserMatch item_pm in this.ParserMatchs)
                 {
-                    // The keyword is inserted as raw regex text, so characters like . or ( in a
-                    // keyword act as pattern syntax.
-                    Regex regex = new Regex(item_pm.Regex.Replace("{Keyword}", item_key));
+                    // The keyword is escaped, so characters like . or ( in a keyword match
+                    // themselves.
+                    Regex regex = new Regex(item_pm.Regex.Replace("{Keyword}", Regex.Escape(item_key)));
                     Match match = regex.Match(Content);
                     if (match.Success)
                     {
