@@ -28,9 +28,8 @@ namespace WSHelper.Helper.ExpressMessageParser
                 var m = reg.Match(Content);
                 if (m.Success)
                 {
-                    foreach (var gpItem in item.Groups)
+                    foreach (var pItem in item.Groups)
                     {
-                        var pItem = gpItem;
                         // A negative GroupIndex fills nothing, but its NotNull rule is still
                         // checked below.
                         if (pItem.GroupIndex >= 0)
@@ -46,10 +45,10 @@ namespace WSHelper.Helper.ExpressMessageParser
                                 {
                                     if (Form[pItem.FieldName] != null && ((string)Form[pItem.FieldName]).Length > 0)
                                     {
-                                        Form[pItem.FieldName] = string.Concat(Form[pItem.FieldName], "；");
+                                        Form[pItem.FieldName] += "；";
                                     }
 
-                                    Form[pItem.FieldName] = string.Concat(Form[pItem.FieldName], text);
+                                    Form[pItem.FieldName] += text;
                                 }
                                 else
                                 {
