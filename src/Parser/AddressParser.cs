@@ -198,7 +198,7 @@ namespace WSHelper.Parser
                 // With no county found, the city text is cut out, and cityEndPosition shrinks to
                 // StartPosition so it points at the same place in the shortened text.
                 Content = Content.Remove(StartPosition, cityEndPosition - StartPosition);
-                cityEndPosition -= cityEndPosition - StartPosition;
+                cityEndPosition = StartPosition;
                 string[] symbols = BuildAreasMap.CitySuffixs;
                 foreach (string item in symbols)
                 {
